@@ -10,7 +10,8 @@ public class LobbyCreateMediator : MVC.entrance.gate.ViewMediator
         return new System.Collections.Generic.List<uint>()
         {
            126,
-           127
+           127,
+           35
         };
     }
 
@@ -28,6 +29,10 @@ public class LobbyCreateMediator : MVC.entrance.gate.ViewMediator
                 case 127:
                     
                     LobbyCreateMangager.Instance.GetData();
+                    break;
+                case 35:
+                    object[] r = (object[])notification.body;
+                    NetworkEngine.SendExtentionRequest("create_room", new System.Collections.Hashtable() { { "gameId", r[0] }, { "name", r[1] }, { "password", r[2] }, { "bet", r[3] }, { "maxUser", r[4] }, { "type", r[5] } });
                     break;
             }
         }

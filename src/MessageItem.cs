@@ -30,7 +30,7 @@ public class MessageItem : MonoBehaviour
     {
         GetComponent<Button>().onClick.AddListener(() =>
         {
-            ShowMessageDetail();
+            Gate.instance.sendNotification(NotifyId.MAIL_DETAIL, messageModel.msgid);
         });
 
         if (btnXoa != null)

@@ -1,0 +1,4 @@
+public enum EGameId
+{
+    NONE = 0
+}

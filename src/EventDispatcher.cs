@@ -1,0 +1,7 @@
+public class EventDispatcher
+{
+    /// <summary>
+    /// Người chơi bấm OK ở hộp thoại xác nhận
+    /// </summary>
+    public System.Action<eDialogSureType> EventDialogConfirm;
+}

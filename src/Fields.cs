@@ -1,0 +1,7 @@
+public class Fields
+{
+    public class Cache
+    {
+        public const string ONGOING_MESSAGE = "ongoing_message_";
+    }
+}

@@ -1,0 +1,6 @@
+public class PlayerModel
+{
+    public string userName;
+    public long money;
+    public string avatar;
+}
