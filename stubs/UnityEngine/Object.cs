@@ -242,7 +242,7 @@ namespace UnityEngine
 
         // the stand-in has no world space: world angles are the local ones
         public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; } }
-        public Transform parent { get { return parentTransform; } set { SetParent(value); } }
+        public Transform parent { get { return parentTransform; } }
         public int childCount { get { return children.Count; } }
 
         public void SetParent(Transform newParent)
