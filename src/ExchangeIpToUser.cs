@@ -55,6 +55,7 @@ public class ExchangeIpToUser : MonoBehaviour
         }
         catch (Exception)
         {
+            moneySelect = 0;
             txtIPAgain.text = "0";
             Utility.ShowErrorLog("cannot convert empty");
         }
@@ -74,7 +75,7 @@ public class ExchangeIpToUser : MonoBehaviour
             return;
         }
 
-        if (string.IsNullOrEmpty(inputAmoutMoney.text))
+        if (string.IsNullOrEmpty(inputAmoutMoney.text) || moneySelect <= 0)
         {
             UIManager.Instance.ShowMessage("Hãy nhập số tiền cần chuyển!");
             return;

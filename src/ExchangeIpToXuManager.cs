@@ -14,7 +14,7 @@ public class ExchangeIpToXuManager : ManagerSingleton<ExchangeIpToXuManager>
     {
         if (isDone)
         {
-            if (json.Contains(ServerWeb.STATUS))
+            if (json.Contains(ServerWeb.STATUS) && json[ServerWeb.STATUS].ToString() == "1")
             {
                 Hashtable Data = json[ServerWeb.DATA] as Hashtable;
                 float _rate = float.Parse(Data["ip_to_xu"].ToString());

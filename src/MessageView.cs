@@ -433,6 +433,7 @@ public class MessageView : PopupBase
             txtContent.text = messageModel.body;
             txtTitle.text = messageModel.subject;
             txtDate.text = messageModel.created_time.ToString();
+            btnTraloi.onClick.RemoveAllListeners();
             btnTraloi.onClick.AddListener(() =>
             {
                 ShowUiGuiThu(username, String.Empty, String.Empty);

@@ -44,6 +44,8 @@ public class NetworkEngine : MonoBehaviour
                 catch (IOException)
                 {
                 }
+                writer = null;
+                Utility.ShowErrorLog("Mất kết nối máy chủ game!");
             }) { IsBackground = true }.Start();
             SendExtentionRequest("login", new Hashtable() { { "username", Singleton<GameManager>.Instance.userInfo.username } });
         }

@@ -37,6 +37,7 @@ public class PlayerChatView : MonoBehaviour {
         txtChat.text = ndChat;
         txtChat.GetComponent<Text>().color = _txtColor;
         gameObject.SetActive(true);
+        StopAllCoroutines();
         StartCoroutine(HideChat());
     }
 

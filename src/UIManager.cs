@@ -112,10 +112,11 @@ public class UIManager : MonoBehaviour
     public void closeWaitting()
     {
         waiting.SetActive(false);
-        if (onCloseWaiting != null)
+        UnityAction onClose = onCloseWaiting;
+        onCloseWaiting = null;
+        if (onClose != null)
         {
-            onCloseWaiting();
-            onCloseWaiting = null;
+            onClose();
         }
     }
 }

@@ -110,7 +110,10 @@ public class JobTests
         Assert.Contains("alice:</color> <color=#FFFFFFFF>xin chào</color>", Text("ui_chat/txt_chat_content"));
         Assert.Equal("xin chào", Text("ui_chat/btn_template_chats0/Text"));
         Assert.True(host.Find("ui_chat/player_views0/playerChat").activeSelf);
-        Play(null, "wait 5", "click ui_chat/btn_close");
+        // a second line within five seconds stays its own five seconds
+        Play(null, "wait 3", "type ui_chat/input_chat hai", "click ui_chat/btn_send", "wait 3");
+        Assert.True(host.Find("ui_chat/player_views0/playerChat").activeSelf);
+        Play(null, "wait 2.5", "click ui_chat/btn_close");
         Assert.False(host.Find("ui_chat/player_views0/playerChat").activeSelf);
         Assert.False(host.Find("ui_chat").activeSelf);
     }
@@ -136,6 +139,7 @@ public class JobTests
         Assert.Contains("\"maxUser\":2", log.ToString());
         Assert.Contains("\"bet\":50000", log.ToString());
         Assert.Contains("\"type\":1", log.ToString());
+        Assert.Matches("\"name\":\"test\\d{14}\"", log.ToString());
         Assert.True(host.Find("UIManager/waiting").activeSelf);
         Assert.Null(host.Find("ui_create_room"));
     }

@@ -91,6 +91,11 @@ namespace UnityEngine
             Step(new Routine { owner = owner, body = body });
         }
 
+        internal static void StopCoroutines(MonoBehaviour owner)
+        {
+            routines.RemoveAll(r => r.owner == owner);
+        }
+
         static void Step(Routine r)
         {
             routines.Remove(r);

@@ -230,6 +230,11 @@ namespace UnityEngine
         {
             FrameDriver.StartCoroutine(this, routine);
         }
+
+        public void StopAllCoroutines()
+        {
+            FrameDriver.StopCoroutines(this);
+        }
     }
 
     public class Transform : Component
