@@ -9,8 +9,7 @@ public class ExchangeIpToUserManager : ManagerSingleton<ExchangeIpToUserManager>
         Hashtable hash = new Hashtable();
         hash.Add("username", Singleton<GameManager>.Instance.userInfo.username);
         hash.Add("accesstoken", Singleton<GameManager>.Instance.userInfo.accessToken);
-        CallBackResponse callBackResponse = new CallBackResponse(OnHandlerGetFee);
-        ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_TRANSFER, null, callBackResponse, hash);
+        ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_TRANSFER, null, OnHandlerGetFee, hash);
     }
 
     private void OnHandlerGetFee(bool isDone, WWW response, IDictionary json)
@@ -21,9 +20,7 @@ public class ExchangeIpToUserManager : ManagerSingleton<ExchangeIpToUserManager>
             {
                 if (json[ServerWeb.STATUS].ToString() == "1")
                 {
-                    Hashtable Data = json[ServerWeb.DATA] as Hashtable;
-
-                    MVC.entrance.gate.Gate.instance.sendNotification(320, Data);
+                    MVC.entrance.gate.Gate.instance.sendNotification(320, json[ServerWeb.DATA] as Hashtable);
                 }
             }
         }
@@ -44,8 +41,7 @@ public class ExchangeIpToUserManager : ManagerSingleton<ExchangeIpToUserManager>
         form.AddField("fee", fee.ToString());
         form.AddField("currency", currency);
 
-        CallBackResponse callBackResponse = new CallBackResponse(OnHandlerTranfer);
-        ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_TRANSFER, form, callBackResponse);
+        ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_TRANSFER, form, OnHandlerTranfer);
     }
 
     private void OnHandlerTranfer(bool isDone, WWW response, IDictionary json)

@@ -6,8 +6,7 @@ public class ExchangeIpToXuManager : ManagerSingleton<ExchangeIpToXuManager>
 {
     public void GetRate()
     {
-        CallBackResponse callBackResponse = new CallBackResponse(OnHandlerRate);
-        ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_GET_MONEY_EXCHANGE_RATE, null, callBackResponse, null);
+        ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_GET_MONEY_EXCHANGE_RATE, null, OnHandlerRate, null);
     }
 
     private void OnHandlerRate(bool isDone, WWW response, IDictionary json)
@@ -36,8 +35,7 @@ public class ExchangeIpToXuManager : ManagerSingleton<ExchangeIpToXuManager>
         form.AddField("currency_to", "XU");
         form.AddField("amount", IP.ToString());
 
-        CallBackResponse callBackResponse = new CallBackResponse(OnHandlerExchange);
-        ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_MONEY_EXCHANGE, form, callBackResponse);
+        ServerWeb.HttpSimpleAuthentication(ServerWeb.URL_MONEY_EXCHANGE, form, OnHandlerExchange);
     }
 
     private void OnHandlerExchange(bool isDone, WWW response, IDictionary json)

@@ -70,10 +70,6 @@ public class InviteFriendView : PopupBase
 
     public void SetInviteCode(string code)
     {
-        var arrColor = new List<string>()
-        {
-             "<color=black>{0}</color>", "<color=orange>{0}</color>", "<color=purple>{0}</color>", "<color=black>{0}</color>", "<color=black>{0}</color>"
-        };
         if (!string.IsNullOrEmpty(code))
         {
             Utility.ShowDebugLog("Code:" + code);

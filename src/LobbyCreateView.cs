@@ -112,11 +112,11 @@ public class LobbyCreateView : PopupBase
                 {
                     chiaThuong = 1;
                 }
-                MVC.entrance.gate.Gate.instance.sendNotification(35, new object[] { Singleton<GameManager>.Instance.hallScenceSelect.gameId, name, txtPass.text, long.Parse(lstBet[(int)sliderBet.value].ToString()), (drdMaxUser.value + 2), chiaThuong });
+                MVC.entrance.gate.Gate.instance.sendNotification(35, new object[] { Singleton<GameManager>.Instance.hallScenceSelect.gameId, name, txtPass.text, lstBet[(int)sliderBet.value], (drdMaxUser.value + 2), chiaThuong });
             }
             else
             {
-                MVC.entrance.gate.Gate.instance.sendNotification(35, new object[] { Singleton<GameManager>.Instance.hallScenceSelect.gameId, name, txtPass.text, long.Parse(lstBet[(int)sliderBet.value].ToString()), (drdMaxUser.value + 2), (byte)ChiaTheoThoiGian.IS_Nothing });
+                MVC.entrance.gate.Gate.instance.sendNotification(35, new object[] { Singleton<GameManager>.Instance.hallScenceSelect.gameId, name, txtPass.text, lstBet[(int)sliderBet.value], (drdMaxUser.value + 2), (byte)ChiaTheoThoiGian.IS_Nothing });
             }
 
             Close();

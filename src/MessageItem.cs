@@ -48,7 +48,7 @@ public class MessageItem : MonoBehaviour
 
     public void ShowMessageDetail()
     {
-        Gate.instance.sendNotification(NotifyId.MAIL_SHOW_DETAIL, new object[] { messageModel, txtUserName.text.ToString() });
+        Gate.instance.sendNotification(NotifyId.MAIL_SHOW_DETAIL, new object[] { messageModel, txtUserName.text });
     }
 
     public void SetData(MessageModel model, int index)

@@ -362,7 +362,7 @@ public class MessageView : PopupBase
         arrOnMessage = messages;
 
         PlayerPrefs.SetString(Fields.Cache.ONGOING_MESSAGE + Singleton<GameManager>.Instance.userInfo.username, JSON.JsonEncode(messages));
-        Utility.ShowDebugLog(JSON.JsonEncode(messages).ToString());
+        Utility.ShowDebugLog(JSON.JsonEncode(messages));
     }
 
     public void SetAllOutMessage(ArrayList messages)
