@@ -9,15 +9,15 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// each job as the player does it in the host, against a new stand-in server
-public class JobTests
+// each window as the player uses it in the host, against a new stand-in server
+public class WindowTests
 {
     readonly StringWriter log = new StringWriter();
     readonly string web, prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
     readonly int socket = FreePort();
     readonly Host host = new Host();
 
-    public JobTests()
+    public WindowTests()
     {
         int webPort = FreePort();
         web = "http://localhost:" + webPort + "/";
