@@ -280,7 +280,7 @@ public class MessageView : PopupBase
         }
     }
 
-    void addMessageItem(ArrayList messages, bool isOnMessage, GameObject allMessage, Hashtable has, bool isNew)
+    void addMessageItem(ArrayList messages, bool isOnMessage, GameObject allMessage, Hashtable listMessage, bool isNew)
     {
         int index = 0;
         foreach (Hashtable msg in messages)
@@ -318,7 +318,7 @@ public class MessageView : PopupBase
             item.transform.SetParent(allMessage.transform);
             item.transform.localScale = new Vector3(1, 1, 1);
 
-            has.Add(mail.msgid, msgItem);
+            listMessage.Add(mail.msgid, msgItem);
         }
     }
 
