@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using MVC.entrance.gate;
 using UnityEngine;
 using UnityEngine.UI;
